@@ -1,0 +1,48 @@
+using System;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Crash animation of a player's head, drawn with that player's skin.
+/// </summary>
+public class CTailDie : UnityEngine.MonoBehaviour
+{
+    private UnityEngine.SpriteRenderer spRender;
+    private UnityEngine.Sprite tempSp;
+
+    private UnityEngine.Vector3 tempVec3 = UnityEngine.Vector3.zero;
+    private UnityEngine.Vector2 tempVec2 = UnityEngine.Vector2.zero;
+
+    // Use this for initialization
+    void Awake()
+    {
+        spRender = transform.GetChild(0).GetComponent<UnityEngine.SpriteRenderer>();
+    }
+
+    /// <summary>
+    /// Returns false once frameno passes the last frame of the skin's animation, so callers can
+    /// stop stepping. playerid is 1-based.
+    /// </summary>
+    public bool setSprite(int playerid, int frameno)
+    {
+        if (frameno > GameManager.instance.headDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo].Length - 1)
+        {
+            return false;
+        }
+        tempSp = GameManager.instance.headDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo][frameno];
+        spRender.sprite = tempSp;
+        // Skin 0 and below take the base colour tint, as road pieces do.
+        if (GameManager.instance.m_Players[playerid - 1].m_nBaseNo <= 0)
+        {
+           spRender.color = GameManager.instance.baseColArr[GameManager.instance.m_Players[playerid - 1].m_nBaseColNo];
+        }
+        else
+        {
+            spRender.color = UnityEngine.Color.white;
+        }
+        spRender.transform.localScale = UnityEngine.Vector3.one;
+       
+        return true;
+    }
+
+   
+}
