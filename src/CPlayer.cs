@@ -34,6 +34,7 @@ public class CPlayer : MonoBehaviour
     public CHead cHead;
     public CHeadDie cHeadDie;
     public CTailDie cTailDie;
+    public CHeadShadow cHeadShadow;
 
     public TextMesh txtName;
 
@@ -1715,6 +1716,7 @@ public class CPlayer : MonoBehaviour
         prevHeadPos.y++;
 
         setHeadSpriteFrame(0, false);
+        cHeadShadow.setSprite(m_nPlayerID);
         headFrameNo = 0;
 
         cHead.gameObject.SetActive(true);

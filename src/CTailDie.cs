@@ -2,7 +2,7 @@ using System;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Crash animation of a player's head, drawn with that player's skin.
+/// Death animation at the cut of a killed player's trail, drawn with that player's skin.
 /// </summary>
 public class CTailDie : UnityEngine.MonoBehaviour
 {
@@ -24,11 +24,11 @@ public class CTailDie : UnityEngine.MonoBehaviour
     /// </summary>
     public bool setSprite(int playerid, int frameno)
     {
-        if (frameno > GameManager.instance.headDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo].Length - 1)
+        if (frameno > GameManager.instance.tailDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo].Length - 1)
         {
             return false;
         }
-        tempSp = GameManager.instance.headDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo][frameno];
+        tempSp = GameManager.instance.tailDieList[GameManager.instance.m_Players[playerid - 1].m_nBaseNo][frameno];
         spRender.sprite = tempSp;
         // Skin 0 and below take the base colour tint, as road pieces do.
         if (GameManager.instance.m_Players[playerid - 1].m_nBaseNo <= 0)

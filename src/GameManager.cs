@@ -170,6 +170,7 @@ public class GameManager : MonoBehaviour
 		// The ranking refreshes ten times a second after a 3 second delay. The same call also
 		// refreshes menu stats while the game is stopped.
 		InvokeRepeating ("UpdateScore", 3, 0.1f);
+		Heyzap.HZIncentivizedAd.SetDisplayListener(OnRewardedAd);
 		GooglePlayGames.PlayGamesPlatform.Activate();
 
         if (!UnityEngine.Social.localUser.authenticated)
