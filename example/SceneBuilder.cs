@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class SceneBuilder
 {
 	public const int playerCount = 9;
-	public const int leaderboardRows = 5;
+	public const int leaderboardRows = playerCount;
 
 	/// <summary>
 	/// Builds the scene on the engine stand-in; EngineLoop.Load starts it.
