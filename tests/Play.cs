@@ -34,9 +34,9 @@ static class Play
 	/// <summary>
 	/// A round with the tutorial already seen.
 	/// </summary>
-	public static GameManager Round(string prefs = null)
+	public static GameManager Round()
 	{
-		Fresh(prefs: prefs);
+		Fresh();
 		PlayerPrefs.SetInt("tutorial", 1);
 		Do("click GameManager btnStartClick");
 		return gm;
