@@ -46,8 +46,7 @@ public class CommandPlayer
 					Finger(Num(w[1]), Num(w[2]), Num(w[1]), Num(w[2]), Num(w[3]));
 					return null;
 				case "scroll":
-					Component debug = EngineLoop.FindComponents("DebugManager")[0];
-					debug.transform.GetChild(int.Parse(w[1])).GetComponent<Scrollbar>().value = Num(w[2]);
+					DebugManager.instance.transform.GetChild(int.Parse(w[1])).GetComponent<Scrollbar>().value = Num(w[2]);
 					return Click("DebugManager", w[1] == "1" ? "OnScroll1Changed" : "OnScroll2Changed");
 				case "wait": EngineLoop.Run(Num(w[1])); return null;
 			}
@@ -137,7 +136,7 @@ public class CommandPlayer
 	public string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		GameObject[] windows = { gm.uiMainMenu, gm.uiGame, gm.uiGameOver, gm.uiSetting, gm.uiTutorial, gm.uiSkin, EngineLoop.FindComponents("DebugManager")[0].gameObject };
+		GameObject[] windows = { gm.uiMainMenu, gm.uiGame, gm.uiGameOver, gm.uiSetting, gm.uiTutorial, gm.uiSkin, DebugManager.instance.gameObject };
 		foreach (GameObject window in windows)
 		{
 			if (!window.activeInHierarchy) continue;
