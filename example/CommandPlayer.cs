@@ -131,7 +131,7 @@ public class CommandPlayer
 
 	/// <summary>
 	/// What the screen shows: the active windows with their texts, sprites, input and slider
-	/// values, and the camera.
+	/// values, the field while a game runs, and the camera.
 	/// </summary>
 	public string Screen()
 	{
@@ -142,6 +142,11 @@ public class CommandPlayer
 			if (!window.activeInHierarchy) continue;
 			sb.AppendLine("[" + window.name + "]");
 			Describe(window.transform, sb);
+		}
+		if (gm.uiGame.activeInHierarchy)
+		{
+			sb.AppendLine("[field]");
+			foreach (CPlayer p in gm.m_Players) sb.AppendLine("  " + Field(p));
 		}
 		Camera cam = Camera.main;
 		sb.AppendLine("camera " + cam.transform.position + " size " + cam.orthographicSize.ToString("F2", CultureInfo.InvariantCulture));
@@ -159,7 +164,7 @@ public class CommandPlayer
 			else if (go.GetComponent<InputField>() is InputField input) shown = "[" + input.text + "]";
 			else if (go.GetComponent<Slider>() is Slider slider) shown = slider.value.ToString("F1", CultureInfo.InvariantCulture);
 			else if (go.GetComponent<Scrollbar>() is Scrollbar bar) shown = bar.value.ToString("F2", CultureInfo.InvariantCulture);
-			else if (go.GetComponent<Image>() is Image img)
+			else if (go.GetComponent<Image>() is Image img && img.color.a > 0)
 			{
 				shown = img.sprite == null ? "-" : img.sprite.name;
 				if (img.rectTransform.sizeDelta.x > 0) shown += " width " + img.rectTransform.sizeDelta.x.ToString("F1", CultureInfo.InvariantCulture);
@@ -167,5 +172,44 @@ public class CommandPlayer
 			if (shown != null) sb.AppendLine("  " + go.name + ": " + shown);
 			Describe(go.transform, sb);
 		}
+	}
+
+	/// <summary>
+	/// One player on the field: the name over its head, where the head is, its head and shadow
+	/// sprites, its trail pieces, and the death animation where one shows.
+	/// </summary>
+	static string Field(CPlayer p)
+	{
+		Vector2 head = p.cHead.transform.position;
+		string line = p.name + " \"" + p.txtName.text + "\" at " + head;
+		if (!p.cHead.gameObject.activeInHierarchy) line += " head hidden";
+		else
+		{
+			SpriteRenderer sr = p.cHead.transform.GetChild(0).GetComponent<SpriteRenderer>();
+			line += Shown(" head ", sr) + (sr.flipX ? " flipX" : "") + (sr.flipY ? " flipY" : "");
+			line += Shown(" shadow ", p.cHeadShadow.transform.GetChild(0).GetComponent<SpriteRenderer>());
+		}
+		int pieces = 0;
+		for (int i = 0; i < p.transform.childCount; i++)
+		{
+			Transform t = p.transform.GetChild(i);
+			if (t.GetComponent<CRoad>() != null && !t.position.Equals(GameData.delpt)) pieces++;
+		}
+		line += " trail " + pieces;
+		foreach (Transform die in new[] { p.cHeadDie.transform, p.cTailDie.transform })
+		{
+			if (!die.position.Equals(GameData.delpt)) line += Shown(" " + die.name + " ", die.GetChild(0).GetComponent<SpriteRenderer>(), (Vector2)die.position);
+		}
+		return line;
+	}
+
+	/// <summary>
+	/// The label and the sprite's name (and where it is, when given); nothing when there is no
+	/// sprite or it is drawn fully clear.
+	/// </summary>
+	static string Shown(string label, SpriteRenderer sr, Vector2? at = null)
+	{
+		if (sr.sprite == null || sr.color.a <= 0) return string.Empty;
+		return label + sr.sprite.name + (at == null ? "" : " at " + at.Value);
 	}
 }

@@ -69,6 +69,8 @@ public static class SceneBuilder
 		gm.uiSetting = Window("uiSetting", canvas);
 		gm.sliderMusic = Add<Slider>("sliderMusic", gm.uiSetting.transform);
 		gm.sliderSound = Add<Slider>("sliderSound", gm.uiSetting.transform);
+		gm.sliderMusic.value = 1;
+		gm.sliderSound.value = 1;
 
 		gm.uiTutorial = Window("uiTutorial", canvas);
 		gm.tutPages = new GameObject[3];
@@ -85,6 +87,7 @@ public static class SceneBuilder
 		{
 			CSkinCell cell = Add<CSkinCell>("skinCell" + i, gm.uiSkin.transform);
 			cell.imgBack = Add<Image>("back", cell.transform);
+			cell.imgBack.sprite = Resources.Load<Sprite>("ui/skin_unsel");
 			Add<Image>("shadow", cell.transform);
 			Add<Image>("skin", cell.transform);
 			Add<Image>("frame", cell.transform);
@@ -92,7 +95,10 @@ public static class SceneBuilder
 		}
 		gm.skinPageNoImgs = new Image[(Constants.skinCount + 5) / 6];
 		for (int i = 0; i < gm.skinPageNoImgs.Length; i++)
+		{
 			gm.skinPageNoImgs[i] = Add<Image>("skinPageNo" + i, gm.uiSkin.transform);
+			gm.skinPageNoImgs[i].sprite = Resources.Load<Sprite>(i == 0 ? "ui/page_on" : "ui/page_off");
+		}
 
 		gm.pageOnSP = Resources.Load<Sprite>("ui/page_on");
 		gm.pageOffSp = Resources.Load<Sprite>("ui/page_off");

@@ -2584,6 +2584,7 @@ public class CPlayer : MonoBehaviour
         cTailDie.transform.position = GameData.getCellPt(atx, aty);
         txtName.text = string.Empty;
         tailDieFrameNo = 0;
+        cTailDie.setSprite(m_nPlayerID, tailDieFrameNo);
         setHeadSpriteFrame(0, true);
         Invoke("AnimTailDie", Constants.headDieAnimSpeed);
 

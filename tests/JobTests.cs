@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -189,14 +190,16 @@ public class JobTests
 		Assert.Equal(1, Human.m_nKills);
 		Assert.Equal(GameData.getCellPt(cut.x, cut.y), rival.cTailDie.transform.position);
 		SpriteRenderer dieSprite = rival.cTailDie.transform.GetChild(0).GetComponent<SpriteRenderer>();
-		HashSet<string> frames = new HashSet<string>();
+		string skin = "skin" + rival.m_nBaseNo;
+		Assert.Equal(skin + "/tail_die0", dieSprite.sprite.name);
+		Assert.Matches(rival.name + " \"\" at .* head " + skin + "/(front|head)0.* tailDie " + skin + "/tail_die0 at " + Regex.Escape(((Vector2)GameData.getCellPt(cut.x, cut.y)).ToString()), Screen());
+		List<string> frames = new List<string> { dieSprite.sprite.name };
 		for (int i = 0; i < 30; i++)
 		{
 			Do("wait 0.02");
-			if (dieSprite.sprite != null) frames.Add(dieSprite.sprite.name);
+			if (dieSprite.sprite.name != frames[frames.Count - 1]) frames.Add(dieSprite.sprite.name);
 		}
-		string skin = "skin" + rival.m_nBaseNo;
-		Assert.Equal(new HashSet<string> { skin + "/tail_die1", skin + "/tail_die2", skin + "/tail_die3", skin + "/tail_die4" }, frames);
+		Assert.Equal(new[] { skin + "/tail_die0", skin + "/tail_die1", skin + "/tail_die2", skin + "/tail_die3", skin + "/tail_die4" }, frames);
 		Do("wait 1");
 		Assert.Equal(0, rival.m_nScore);
 		for (int x = GameData.edge; x < GameData.edge + GameData.gwidth; x++)
@@ -339,6 +342,7 @@ public class JobTests
 		Assert.Equal(new[] { gm.pageOffSp, gm.pageOnSP }, new[] { gm.skinPageNoImgs[0].sprite, gm.skinPageNoImgs[1].sprite });
 		Assert.StartsWith("skin7/front", skin1.sprite.name);
 		Assert.Equal(Color.clear, gm.btnSkinCells[2].transform.GetChild(2).GetComponent<Image>().color);
+		Assert.DoesNotContain("skin2/", Screen());
 		Do("click CSkinCell#2 OnBtnClick");
 		Assert.Equal(0, gm.getMemSkinNo());
 		Do("click CSkinCell#1 OnBtnClick");

@@ -50,6 +50,11 @@ static class Play
 
 	public static CPlayer Human { get { return gm.m_Players[0]; } }
 
+	public static string Screen()
+	{
+		return player.Screen();
+	}
+
 	public static GPos Head(CPlayer p = null)
 	{
 		return Field<GPos>(p ?? Human, "startHeadPos");
