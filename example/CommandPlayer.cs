@@ -139,7 +139,8 @@ public class CommandPlayer
 		GameObject[] windows = { gm.uiMainMenu, gm.uiGame, gm.uiGameOver, gm.uiSetting, gm.uiTutorial, gm.uiSkin, DebugManager.instance.gameObject };
 		foreach (GameObject window in windows)
 		{
-			if (!window.activeInHierarchy) continue;
+			// The debug panel stays active and shows or hides its children.
+			if (!window.activeInHierarchy || window == DebugManager.instance.gameObject && !window.transform.GetChild(0).gameObject.activeSelf) continue;
 			sb.AppendLine("[" + window.name + "]");
 			Describe(window.transform, sb);
 		}

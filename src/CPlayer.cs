@@ -409,6 +409,8 @@ public class CPlayer : MonoBehaviour
 
         m_bKilled = false;
         m_bDied = false;
+        m_bPathStart = false;
+        txtName.text = m_Playername;
 
         if (m_bPlayer)
         {
@@ -1124,9 +1126,9 @@ public class CPlayer : MonoBehaviour
             m_fSurviveTime = m_fSurviveTime + Time.fixedDeltaTime;
         }
 
-        // While boosted, the base is charged once every stepDecScoreForSpeed seconds of fixed
-        // time.
-        if (m_speedMul > 1)
+        // While boosted and alive, the base is charged once every stepDecScoreForSpeed seconds of
+        // fixed time.
+        if (m_bActive && m_speedMul > 1)
         {
             m_fCurSpeedStepTime = m_fCurSpeedStepTime - Time.fixedDeltaTime;
             if (m_fCurSpeedStepTime < 0)
@@ -1431,6 +1433,18 @@ public class CPlayer : MonoBehaviour
             return;
         }
 
+        // The head is about to enter the end cell, so that cell is checked first, as a move into
+        // it would be.
+        if (!m_bActive)
+        {
+            return;
+        }
+        checkRoad(endHeadPos);
+        if (!m_bActive)
+        {
+            return;
+        }
+
         tempPos = cHead.transform.position;
         // The head snaps to the centre of the cell it was heading into. The value read on the line
         // above is overwritten.
@@ -1723,6 +1737,8 @@ public class CPlayer : MonoBehaviour
 
         m_bKilled = false;
         m_bDied = false;
+        m_bPathStart = false;
+        txtName.text = m_Playername;
 
         if (m_bPlayer)
         {

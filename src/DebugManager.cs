@@ -61,16 +61,24 @@ public class DebugManager : MonoBehaviour //class for debug-work
     // Update is called once per frame
     void Update()
     {
+        // The panel hides its children, not itself, so that Update keeps running and DebugMode can
+        // show it again.
         if (!DebugMode)
         {
-            if(gameObject.activeSelf)
+            if(debugText.gameObject.activeSelf)
             {
-                gameObject.SetActive(false);
+                for(int i=0;i<transform.childCount;i++)
+                {
+                    transform.GetChild(i).gameObject.SetActive(false);
+                }
             }
         }else{
-            if(!gameObject.activeSelf)
+            if(!debugText.gameObject.activeSelf)
             {
-                gameObject.SetActive(true);
+                for(int i=0;i<transform.childCount;i++)
+                {
+                    transform.GetChild(i).gameObject.SetActive(true);
+                }
             }
         }
         
@@ -117,9 +125,9 @@ public class DebugManager : MonoBehaviour //class for debug-work
         }
         curStartNo=temp;
         
-        // The end index is inclusive, so the loop shows indexes start through start+debugLines. On
-        // an empty list, end becomes -1 and nothing is shown.
-        int end=temp+debugLines; 
+        // The end index is inclusive, so the loop shows debugLines lines from start. On an empty
+        // list, end becomes -1 and nothing is shown.
+        int end=temp+debugLines-1; 
         if(end>(debugList.Count-1))
         {
             end=debugList.Count-1;
@@ -151,7 +159,7 @@ public class DebugManager : MonoBehaviour //class for debug-work
 
         curStartNo=temp;
         
-        int end=temp+debugLines;
+        int end=temp+debugLines-1;
         if(end>(debugList.Count-1))
         {
             end=debugList.Count-1;
@@ -177,7 +185,7 @@ public class DebugManager : MonoBehaviour //class for debug-work
         
         curStartNo=(int)(dbCount*scroll1.value);
         debugText.text=string.Empty;
-        for(int i=curStartNo;i<=(curStartNo+debugLines);i++)
+        for(int i=curStartNo;i<(curStartNo+debugLines);i++)
         {
             if(i<debugList.Count && i>=0)
             {
@@ -197,7 +205,7 @@ public class DebugManager : MonoBehaviour //class for debug-work
         // Maps 0..1 onto MinLines..MaxLines and truncates, so 0.5 gives 50.
         debugLines=(int)(m+(n-m)*scroll2.value);
         debugText.text=string.Empty;
-        for(int i=curStartNo;i<=(curStartNo+debugLines);i++)
+        for(int i=curStartNo;i<(curStartNo+debugLines);i++)
         {
             if(i<debugList.Count && i>=0)
             {

@@ -45,6 +45,8 @@ public class GameData : UnityEngine.MonoBehaviour {
 	
 	
 	public static UnityEngine.Vector3 delpt = new UnityEngine.Vector3(0, 0, -1000);
+	// The containers of the last built grid, destroyed when the grid is rebuilt.
+	private static UnityEngine.GameObject baseSet, edges;
 	
 	private const int spaceFactorX = 5;
 	private const int spaceFactorY = 5;
@@ -60,9 +62,11 @@ public class GameData : UnityEngine.MonoBehaviour {
             Object.Destroy(spBaseList[0].gameObject);
 			spBaseList.RemoveAt(0);
 		}
+		Object.Destroy(baseSet);
+		Object.Destroy(edges);
 		
 		//make BaseSet
-		var baseSet = new UnityEngine.GameObject();
+		baseSet = new UnityEngine.GameObject();
 		baseSet.name = "BaseSet";
 		var baseCell = UnityEngine.Resources.Load("basecell") as UnityEngine.GameObject;
 		
@@ -92,7 +96,7 @@ public class GameData : UnityEngine.MonoBehaviour {
 			setBaseGFree(i+edge, j+edge);
 		}
 		
-		var edges = new UnityEngine.GameObject();
+		edges = new UnityEngine.GameObject();
 		edges.name = "EdgeSet";
 		int counterID = 0;
 		// The border ring sits one cell outside the play area, on the bottom, top, left and right
@@ -212,7 +216,7 @@ public class GameData : UnityEngine.MonoBehaviour {
 			
 			for (int i = -k; i < 0; i++)
 				if (!IsBaseFree(checkx+i, checky+k)) return false;
-			for (int i = 0; i < k; i++)
+			for (int i = 0; i <= k; i++)
 				if (!IsBaseFree(checkx+i, checky+k)) return false;
 			
 			for (int i = -k; i < 0; i++)

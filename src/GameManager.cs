@@ -727,6 +727,8 @@ public class GameManager : MonoBehaviour
             SndManager.instance.playBtnSound();
             HideAllWindows();
 
+            // Closing the first-run tutorial marks it as seen, so StartGame starts play.
+            SetTutorialFinish();
             uiGame.SetActive(true);
             StartGame();
         }

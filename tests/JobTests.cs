@@ -82,6 +82,11 @@ public class JobTests
 		Do("click GameManager btnSettingClick", "click GameManager btnTutorialClick", "click GameManager btnTutCloseClick");
 		Assert.True(gm.uiSetting.activeSelf);
 		Assert.False(gm.m_bGameStopped);
+
+		Fresh();
+		Do("click GameManager btnStartClick", "click GameManager btnTutCloseClick");
+		Assert.True(gm.uiGame.activeSelf);
+		Assert.False(gm.m_bGameStopped);
 	}
 
 	[Fact]
@@ -165,6 +170,13 @@ public class JobTests
 		Assert.True(gm.uiGameOver.activeSelf);
 		Assert.False(gm.uiGame.activeSelf);
 		Assert.True(gm.m_bGameStopped);
+
+		// A turn made before the head is half way into its own trail dies there too.
+		Round();
+		Do("wait 0.6", "key LeftArrow 0.3", "key UpArrow 0.15", "key RightArrow 0.02");
+		for (int i = 0; i < 50 && !GameData.IsRoad(Field<GPos>(Human, "endHeadPos").x, Field<GPos>(Human, "endHeadPos").y, Human.m_nPlayerID); i++) Do("wait 0.02");
+		Do("key DownArrow 0.02");
+		Assert.False(Human.cHead.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -286,6 +298,9 @@ public class JobTests
 		Assert.Equal(spawn, Head());
 		Do("wait 0.3");
 		Assert.NotEqual(spawn, Head());
+		Do("wait 0.3");
+		GPos first = Field<List<GPos>>(Human, "pathGPos")[0];
+		Assert.Equal(Human.m_nPlayerID, GameData.getBaseID(first.x, first.y));
 
 		Assert.Contains("interstitial", Output(() => Do("click GameManager btnPlayAgainClick")));
 		Assert.True(gm.uiGame.activeSelf);
@@ -413,12 +428,18 @@ public class JobTests
 		Assert.Contains("kept", text.text);
 		Assert.DoesNotContain("dropped", text.text);
 		Do("scroll 2 0", "scroll 1 0");
-		Assert.Equal("Log:>>>Login success\nTrace:>>>\n", text.text);
+		Assert.Equal("Log:>>>Login success\n", text.text);
 		Do("wait 0.1");
-		Assert.True(DebugManager.instance.gameObject.activeSelf);
+		Assert.True(text.gameObject.activeSelf);
 
 		Fresh();
-		Assert.False(DebugManager.instance.gameObject.activeSelf);
+		text = DebugManager.instance.transform.GetChild(0).GetComponent<Text>();
+		Assert.False(text.gameObject.activeSelf);
+		DebugManager.instance.DebugMode = true;
+		Do("wait 0.1");
+		Debug.Log("shown again");
+		Assert.True(text.gameObject.activeSelf);
+		Assert.Contains("shown again", text.text);
 	}
 
 	[Fact]
