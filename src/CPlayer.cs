@@ -709,7 +709,7 @@ public class CPlayer : MonoBehaviour
         return false;
     }
 
-    private int[] d = new int[4];
+    private int[] sideDist = new int[4];
     /// <summary>
     /// Picks a direction for the AI when its planned heading is blocked. It first tries only the
     /// axes that lead toward aiPath[0]. If none of those is legal and open, it tries all four. It
@@ -1185,20 +1185,20 @@ public class CPlayer : MonoBehaviour
         }
         // The order is 0 = bottom (minbasey), 1 = left, 2 = top, 3 = right. The scan uses a strict
         // <, so ties keep the lower index. For example, with a base spanning y 5..20 and curPos.y
-        // = 8, d[0] = 3 and d[2] = 12, so the top side loses cells.
-        d[0] = Math.Abs(curPos.y - minbasey);
-        d[1] = Math.Abs(curPos.x - minbasex);
-        d[2] = Math.Abs(maxbasey - curPos.y);
-        d[3] = Math.Abs(maxbasex - curPos.x);
+        // = 8, sideDist[0] = 3 and sideDist[2] = 12, so the top side loses cells.
+        sideDist[0] = Math.Abs(curPos.y - minbasey);
+        sideDist[1] = Math.Abs(curPos.x - minbasex);
+        sideDist[2] = Math.Abs(maxbasey - curPos.y);
+        sideDist[3] = Math.Abs(maxbasex - curPos.x);
 
         int decdirect = 0;
 
-        int maxvalue = d[0];
+        int maxvalue = sideDist[0];
         for (int i = 0; i < 4; i++)
         {
-            if (maxvalue < d[i])
+            if (maxvalue < sideDist[i])
             {
-                maxvalue = d[i];
+                maxvalue = sideDist[i];
                 decdirect = i;
             }
         }
@@ -1362,19 +1362,19 @@ public class CPlayer : MonoBehaviour
         {
             curPos = pathGPos[0];
         }
-        d[0] = Math.Abs(curPos.y - minbasey);
-        d[1] = Math.Abs(curPos.x - minbasex);
-        d[2] = Math.Abs(maxbasey - curPos.y);
-        d[3] = Math.Abs(maxbasex - curPos.x);
+        sideDist[0] = Math.Abs(curPos.y - minbasey);
+        sideDist[1] = Math.Abs(curPos.x - minbasex);
+        sideDist[2] = Math.Abs(maxbasey - curPos.y);
+        sideDist[3] = Math.Abs(maxbasex - curPos.x);
 
         int decdirect = 0;
 
-        int maxvalue = d[0];
+        int maxvalue = sideDist[0];
         for (int i = 0; i < 4; i++)
         {
-            if (maxvalue < d[i])
+            if (maxvalue < sideDist[i])
             {
-                maxvalue = d[i];
+                maxvalue = sideDist[i];
                 decdirect = i;
             }
         }
@@ -1483,8 +1483,8 @@ public class CPlayer : MonoBehaviour
         setLastRoadPattern();
     }
 
-    private Vector3 temp_prevPt_0 = Vector3.zero;
-    private Vector3 temp_curPt_0 = Vector3.zero;
+    private Vector3 tempPrevPt = Vector3.zero;
+    private Vector3 tempCurPt = Vector3.zero;
     private GPos tempGPos_0 = GPos.zero();
     /// <summary>
     /// Stretches the newest trail piece from the back edge of the current cell up to the moving
@@ -1519,27 +1519,27 @@ public class CPlayer : MonoBehaviour
             nextdirect = MoveD.down;
         }
 
-        temp_prevPt_0 = GameData.getCellPt(startHeadPos.x, startHeadPos.y);
+        tempPrevPt = GameData.getCellPt(startHeadPos.x, startHeadPos.y);
         if (nextdirect == MoveD.down)
         {
-            temp_prevPt_0.y = temp_prevPt_0.y + 0.5f;
+            tempPrevPt.y = tempPrevPt.y + 0.5f;
         }
         else if (nextdirect == MoveD.left)
         {
-            temp_prevPt_0.x = temp_prevPt_0.x + 0.5f;
+            tempPrevPt.x = tempPrevPt.x + 0.5f;
         }
         else if (nextdirect == MoveD.up)
         {
-            temp_prevPt_0.y = temp_prevPt_0.y - 0.5f;
+            tempPrevPt.y = tempPrevPt.y - 0.5f;
         }
         else if (nextdirect == MoveD.right)
         {
-            temp_prevPt_0.x = temp_prevPt_0.x - 0.5f;
+            tempPrevPt.x = tempPrevPt.x - 0.5f;
         }
 
-        temp_curPt_0.x = cHead.transform.position.x;
-        temp_curPt_0.y = cHead.transform.position.y;
-        temp_curPt_0.z = 0;
+        tempCurPt.x = cHead.transform.position.x;
+        tempCurPt.y = cHead.transform.position.y;
+        tempCurPt.z = 0;
 
         if (roadCRoadList.Count >= 2)
         {
@@ -1549,7 +1549,7 @@ public class CPlayer : MonoBehaviour
                 roadCRoadList[roadCRoadList.Count - 2].transform.position = GameData.getCellPt(pathGPos[pathGPos.Count - 2].x, pathGPos[pathGPos.Count - 2].y);
             }
         }
-        roadCRoadList[roadCRoadList.Count - 1].adjustScale(temp_prevPt_0.x, temp_prevPt_0.y, temp_curPt_0.x, temp_curPt_0.y, nextdirect);
+        roadCRoadList[roadCRoadList.Count - 1].adjustScale(tempPrevPt.x, tempPrevPt.y, tempCurPt.x, tempCurPt.y, nextdirect);
     }
     /// <summary>
     /// Chooses the newest trail sprite from the incoming and outgoing directions. Straight runs use
@@ -1864,7 +1864,7 @@ public class CPlayer : MonoBehaviour
             // loop is capped at gwidth*gheight steps so it always stops.
             startRPolypath.Add(pathGPos[0]);
             int tempcnt = 0;
-            for (int couldalldel = 0; couldalldel < GameData.gwidth * GameData.gheight; couldalldel++)
+            for (int step = 0; step < GameData.gwidth * GameData.gheight; step++)
             {
                 tempcnt++;
                 if (startRPolypath.Count <= 0)
@@ -1948,7 +1948,7 @@ public class CPlayer : MonoBehaviour
             blockPolyList.Clear();
             startLPolypath.Add(pathGPos[0]);
             tempcnt = 0;
-            for (int couldalldel = 0; couldalldel < GameData.gwidth * GameData.gheight; couldalldel++)
+            for (int step = 0; step < GameData.gwidth * GameData.gheight; step++)
             {
                 tempcnt++;
                 if (startLPolypath.Count <= 0)

@@ -283,9 +283,9 @@ public class GameData : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public static float areaOfPoly(List<GPos> listPos)
 	{
-		float femtoholestar = 0.0f;
-		if (listPos == null) return femtoholestar;
-		if (listPos.Count < 3) return femtoholestar;
+		float area = 0.0f;
+		if (listPos == null) return area;
+		if (listPos.Count < 3) return area;
 
 		for (int i = 0; i < listPos.Count; i++ )
 		{
@@ -293,17 +293,17 @@ public class GameData : UnityEngine.MonoBehaviour {
 			{
 				float tmp1 = listPos[i].x*listPos[i+1].y;
 				float tmp2 = listPos[i+1].x*listPos[i].y;
-				femtoholestar += (tmp1 - tmp2);
+				area += (tmp1 - tmp2);
 			}
 			else
 			{
 				float tmp3 = listPos[i].x*listPos[0].y;
 				float tmp4 = listPos[0].x*listPos[i].y;
-				femtoholestar += (tmp3 - tmp4);
+				area += (tmp3 - tmp4);
 			}
 		}
-		femtoholestar *= 0.5f;
-		return UnityEngine.Mathf.Abs(femtoholestar);
+		area *= 0.5f;
+		return UnityEngine.Mathf.Abs(area);
 	}
 	
 	public static bool IsEdge(int x, int y)
@@ -477,16 +477,15 @@ public class GameData : UnityEngine.MonoBehaviour {
 		// Roads with id 0 skip the trail check.
 		if (roadID == GDataType.free) return true;
 		
-		int basedata = getBaseID(x+dellx,y+delly);
-		int roaddata = getRoadID(x+dellx,y+delly);
+		int nextRoadID = getRoadID(x+dellx,y+delly);
 				
-		if (roaddata == GDataType.free)
+		if (nextRoadID == GDataType.free)
 		{
 			return true;
 		}
 		else
 		{
-			if (roaddata == roadID) return false;
+			if (nextRoadID == roadID) return false;
 		}
 		
 		return true;
