@@ -10,7 +10,6 @@ public class CHead : MonoBehaviour
     SpriteRenderer spRframe;
 
     Sprite tempSp;
-    Vector3 tempVec3 = Vector3.zero;
     Vector2 tempVec2 = Vector2.zero;
 
     /// <summary>

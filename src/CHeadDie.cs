@@ -8,8 +8,6 @@ public class CHeadDie : MonoBehaviour
     SpriteRenderer spRender;
 
     Sprite tempSp;
-    Vector3 tempVec3 = Vector3.zero;
-    Vector2 tempVec2 = Vector2.zero;
 
     private void Awake()
     {

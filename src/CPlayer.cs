@@ -132,10 +132,8 @@ public class CPlayer : MonoBehaviour
         if (touch_direct_beginpos.x > 0 && touch_direct_beginpos.y > 0 && touch_direct_curpos.x > 0 && touch_direct_curpos.y > 0 &&
            Vector2.Distance(touch_direct_beginpos, touch_direct_curpos) > Constants.touchSensorDist)
         {
-            float dx = 0;
-            float dy = 0;
-            dx = touch_direct_curpos.x - touch_direct_beginpos.x;
-            dy = touch_direct_curpos.y - touch_direct_beginpos.y;
+            float dx = touch_direct_curpos.x - touch_direct_beginpos.x;
+            float dy = touch_direct_curpos.y - touch_direct_beginpos.y;
             if (Mathf.Abs(dx) > Mathf.Abs(dy))
             {
                 if (dx > 0)
@@ -718,7 +716,6 @@ public class CPlayer : MonoBehaviour
     /// </summary>
     private int getAIPossibleDirect()
     {
-        int returnval = 0;
         if (aiLogic.aiPath.Count <= 0)
         {
             return 0;
@@ -795,9 +792,7 @@ public class CPlayer : MonoBehaviour
         if (possibleno > 0)
         {
             int ind = UnityEngine.Random.Range(0, possibleno);
-            returnval = possibledirects[ind];
-
-            return returnval;
+            return possibledirects[ind];
         }
         possibleno = 0;
 
@@ -840,9 +835,7 @@ public class CPlayer : MonoBehaviour
         if (possibleno > 0)
         {
             int ind = UnityEngine.Random.Range(0, possibleno);
-            returnval = possibledirects[ind];
-
-            return returnval;
+            return possibledirects[ind];
         }
         return 0;
     }
@@ -961,10 +954,8 @@ public class CPlayer : MonoBehaviour
                     {
                         if (touch_direct_beginpos.x >= 0 && touch_direct_beginpos.y >= 0)
                         {
-                            float dx = 0;
-                            float dy = 0;
-                            dx = mousepos.x - touch_direct_beginpos.x;
-                            dy = mousepos.y - touch_direct_beginpos.y;
+                            float dx = mousepos.x - touch_direct_beginpos.x;
+                            float dy = mousepos.y - touch_direct_beginpos.y;
                             if (Mathf.Abs(dx) > Mathf.Abs(dy))
                             {
                                 if (dx > 0)
@@ -1445,9 +1436,7 @@ public class CPlayer : MonoBehaviour
             return;
         }
 
-        tempPos = cHead.transform.position;
-        // The head snaps to the centre of the cell it was heading into. The value read on the line
-        // above is overwritten.
+        // The head snaps to the centre of the cell it was heading into.
         tempPos = GameData.getCellPt(endHeadPos.x, endHeadPos.y);
         if (!GPos.equal(prevHeadPos, startHeadPos))
         {
@@ -1485,7 +1474,6 @@ public class CPlayer : MonoBehaviour
 
     private Vector3 tempPrevPt = Vector3.zero;
     private Vector3 tempCurPt = Vector3.zero;
-    private GPos tempGPos_0 = GPos.zero();
     /// <summary>
     /// Stretches the newest trail piece from the back edge of the current cell up to the moving
     /// head, so the trail looks continuous. The piece before it is reset to full size and snapped
@@ -1863,10 +1851,8 @@ public class CPlayer : MonoBehaviour
             // each step. A dead end is popped into blockPolyList so it is not tried again. The
             // loop is capped at gwidth*gheight steps so it always stops.
             startRPolypath.Add(pathGPos[0]);
-            int tempcnt = 0;
             for (int step = 0; step < GameData.gwidth * GameData.gheight; step++)
             {
-                tempcnt++;
                 if (startRPolypath.Count <= 0)
                 {
                     break;
@@ -1947,10 +1933,8 @@ public class CPlayer : MonoBehaviour
             // the first walk can be used here.
             blockPolyList.Clear();
             startLPolypath.Add(pathGPos[0]);
-            tempcnt = 0;
             for (int step = 0; step < GameData.gwidth * GameData.gheight; step++)
             {
-                tempcnt++;
                 if (startLPolypath.Count <= 0)
                 {
                     break;
@@ -2443,8 +2427,7 @@ public class CPlayer : MonoBehaviour
         if (roadCRoadPool.Count <= 0)
         {
 
-            GameObject tempgo;
-            tempgo = Instantiate(prefabRoad);
+            GameObject tempgo = Instantiate(prefabRoad);
             tempgo.transform.SetParent(transform);
 
             CRoad tempcRoad = tempgo.GetComponent<CRoad>();

@@ -9,9 +9,6 @@ public class CTailDie : UnityEngine.MonoBehaviour
     private UnityEngine.SpriteRenderer spRender;
     private UnityEngine.Sprite tempSp;
 
-    private UnityEngine.Vector3 tempVec3 = UnityEngine.Vector3.zero;
-    private UnityEngine.Vector2 tempVec2 = UnityEngine.Vector2.zero;
-
     // Use this for initialization
     void Awake()
     {

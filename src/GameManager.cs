@@ -442,9 +442,7 @@ public class GameManager : MonoBehaviour
 	}
 	public string getMemPlayerName()
 	{
-		string tempname;
-		tempname = PlayerPrefs.GetString("playername", string.Empty);
-		return tempname;
+		return PlayerPrefs.GetString("playername", string.Empty);
 	}
 
 	public void setMemLastScore(int score)
@@ -453,9 +451,7 @@ public class GameManager : MonoBehaviour
 	}
 	public int getMemLastScore()
 	{
-		int tempscore = 0;
-		tempscore = PlayerPrefs.GetInt("lastscore", 0);
-		return tempscore;
+		return PlayerPrefs.GetInt("lastscore", 0);
 	}
 
 	public void setMemBestScore(int score)
@@ -464,9 +460,7 @@ public class GameManager : MonoBehaviour
 	}
 	public int getMemBestScore()
 	{
-		int tempscore = 0;
-		tempscore = PlayerPrefs.GetInt("bestscore", 0);
-		return tempscore;
+		return PlayerPrefs.GetInt("bestscore", 0);
 	}
     
     public void setMemPlayTime(int playtime)
@@ -475,9 +469,7 @@ public class GameManager : MonoBehaviour
     }
     public int getMemPlayTime()
     {
-        int playtime = 0;
-        playtime = PlayerPrefs.GetInt("playtime", 0);
-        return playtime;
+        return PlayerPrefs.GetInt("playtime", 0);
     }
 
     public void setMemKilled(int killed)
@@ -486,9 +478,7 @@ public class GameManager : MonoBehaviour
     }
     public int getMemKilled()
     {
-        int ss = 0;
-        ss = PlayerPrefs.GetInt("killed", 0);
-        return ss;
+        return PlayerPrefs.GetInt("killed", 0);
     }
 
     public void setMemNoads(int noads)
@@ -510,9 +500,7 @@ public class GameManager : MonoBehaviour
 
     public float getSoundVolume()
     {
-        float ss = 1;
-        ss = PlayerPrefs.GetFloat("sound", 1);
-        return ss;
+        return PlayerPrefs.GetFloat("sound", 1);
     }
 
 	public void setMemSkinNo(int skinno)
@@ -521,9 +509,7 @@ public class GameManager : MonoBehaviour
 	}
 	public int getMemSkinNo()
 	{
-		int ss = 0;
-		ss = PlayerPrefs.GetInt("skinno", 0);
-		return ss;
+		return PlayerPrefs.GetInt("skinno", 0);
 	}
 
     // marks the tutorial as seen, so it is no longer shown automatically.
