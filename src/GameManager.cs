@@ -540,7 +540,7 @@ public class GameManager : MonoBehaviour
         txtKilled.text = getMemKilled().ToString();
 		int playtime = getMemPlayTime();
         // Shown as minutes:seconds without zero padding, so 65 seconds reads "1:5".
-        txtPlayTime.text = ((int)playtime/60).ToString() + ":" + playtime % 60;
+        txtPlayTime.text = (playtime/60).ToString() + ":" + playtime % 60;
 
 		// tempscores and scoreno hold 100 entries, which caps the player count.
 		scorecount = m_Players.Length;		
@@ -573,7 +573,7 @@ public class GameManager : MonoBehaviour
 			tempVec2.y = 60;
 			// Bar width grows from 450 by up to 150 with the share of the grid held. On a 100×100
 			// grid, 2500 cells give 450 + 150 × 0.25 = 487.5.
-			tempVec2.x = 450 + 150* ((float)tempscores[i]/(float)(GameData.gwidth*GameData.gheight));
+			tempVec2.x = 450 + 150* ((float)tempscores[i]/(GameData.gwidth*GameData.gheight));
 			imgScores[i].rectTransform.sizeDelta = tempVec2;
 			imgScores[i].sprite = scoreSpList[m_Players[scoreno[i]].m_nBaseNo];
 			// Only skin 0 is tinted by base colour, and the other skins use their own sprite
@@ -596,7 +596,7 @@ public class GameManager : MonoBehaviour
                 txtLastScore.text = getMemLastScore().ToString();
                 txtKilled.text = getMemKilled().ToString();
                 int playtime = getMemPlayTime();
-                txtPlayTime.text = ((int)playtime / 60).ToString() + ":" + playtime % 60;
+                txtPlayTime.text = (playtime / 60).ToString() + ":" + playtime % 60;
             }
             return;
         }
@@ -624,7 +624,7 @@ public class GameManager : MonoBehaviour
                 txtScores[i].text = m_Players[scoreno[i]].m_nScore.ToString() +"  " + m_Players[scoreno[i]].m_Playername;
 
 				tempVec2.y = 60;
-				tempVec2.x = 450 + 150* ((float)tempscores[i]/(float)(GameData.gwidth*GameData.gheight));
+				tempVec2.x = 450 + 150* ((float)tempscores[i]/(GameData.gwidth*GameData.gheight));
 				imgScores[i].rectTransform.sizeDelta = tempVec2;
 				imgScores[i].sprite = scoreSpList[m_Players[scoreno[i]].m_nBaseNo];
 				if(m_Players[scoreno[i]].m_nBaseNo <= 0)

@@ -4,7 +4,7 @@ using Object=UnityEngine.Object;
 /// <summary>
 /// Settings that live for the whole session. Both volumes start at 1, full volume.
 /// </summary>
-public class Global : object
+public class Global
 {
 	public static float gSoundVol = 1.0f;
 	public static float gMusicVol = 1.0f;
