@@ -711,8 +711,7 @@ public class CPlayer : MonoBehaviour
     /// <summary>
     /// Picks a direction for the AI when its planned heading is blocked. It first tries only the
     /// axes that lead toward aiPath[0]. If none of those is legal and open, it tries all four. It
-    /// returns 0 when the path is empty or nothing is possible, and 0 matches no MoveD branch, so
-    /// the head then stops advancing a cell.
+    /// returns 0, which is MoveD.down, when the path is empty or nothing is possible.
     /// </summary>
     private int getAIPossibleDirect()
     {
